@@ -419,9 +419,12 @@ public class GameController : MonoBehaviour
         StepObjects();
 
         // StepObjects may have set dying when a row reached DEATH_POSITION, so no new row or ball
-        // is made.
+        // is made, and the game's data is saved.
         if (dying)
+        {
+            GamePersistence.Save();
             return;
+        }
 
         // create n random foes
         int n = Utility.RandomInt(1, 20);

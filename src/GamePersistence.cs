@@ -22,10 +22,9 @@ public static class GamePersistence {
     //Default game data
     public static GamePersistence.GameData gameData;  //Will be initialized when loaded.
     /// <summary>
-    /// The path is joined with no separator, so the file name is appended straight to
-    /// persistentDataPath.
+    /// Appended to persistentDataPath, which has no trailing separator, so it starts with one.
     /// </summary>
-    private static readonly string SAVE_DATA_FILE = "DropTheFallingBalls.oap";
+    private static readonly string SAVE_DATA_FILE = "/DropTheFallingBalls.oap";
 
     //Load saved data
     public static void Load()

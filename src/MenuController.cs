@@ -48,5 +48,6 @@ public class MenuController : MonoBehaviour
     {
         GPGSController.SignIn();
         GamePersistence.gameData.gpgsLogin = true;
+        GamePersistence.Save();
     }
 }
