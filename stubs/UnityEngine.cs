@@ -112,7 +112,7 @@ namespace UnityEngine
         public static void OpenURL(string url) { System.Console.WriteLine("open URL " + url); }
     }
 
-    public enum PlayMode { StopSameLayer, StopAll }
+    public enum PlayMode { StopAll }
 
     public class Object
     {
@@ -253,7 +253,7 @@ namespace UnityEngine
 
         public bool Play(PlayMode mode) { return Play("", mode); }
 
-        public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
+        public bool Play(string animation, PlayMode mode = PlayMode.StopAll)
         {
             clip = animation;
             timeLeft = 0.5f;
