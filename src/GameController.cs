@@ -181,10 +181,11 @@ public class GameController : MonoBehaviour
     void UpdateUI()
     {
         // The speed-up button shows only after balls have been in flight for SPEED_UP_TIME (8 s)
-        // with no aiming and no death; the timer is advanced only while it stays hidden.
+        // with no aiming and no death; the timer is advanced only while it stays hidden, and
+        // pressing the button starts it again.
         if (!speedText.enabled && !aiming && !canAim && !dying && timeSinceShooting >= SPEED_UP_TIME)
             ToggleSpeedUpUI(true);
-        else
+        else if (!speedText.enabled)
             timeSinceShooting += Time.deltaTime;
 
         if (screenClearText.enabled && !screenClearAnimation.isPlaying) 
@@ -419,9 +420,13 @@ public class GameController : MonoBehaviour
         StepObjects();
 
         // StepObjects may have set dying when a row reached DEATH_POSITION, so no new row or ball
-        // is made, and the game's data is saved.
+        // is made, the speed-up ends with the turn so the death timers run at normal speed, and
+        // the game's data is saved.
         if (dying)
         {
+            ToggleSpeedUpUI(false);
+            if (Time.timeScale > 1.0f)
+                Time.timeScale = 1.0f;
             GamePersistence.Save();
             return;
         }
@@ -462,7 +467,7 @@ public class GameController : MonoBehaviour
             } while (tries < 20 && i != 0 && !IsValidObjectPosition(newPositions, newObstaclePosition, space));
 
             // create if put valid position
-            if(tries < 20)
+            if(i == 0 || IsValidObjectPosition(newPositions, newObstaclePosition, space))
             {
                 // instantiate
                 GameObject newObject;
@@ -605,6 +610,7 @@ public class GameController : MonoBehaviour
         Time.timeScale = 2.5f;
 
         ToggleSpeedUpUI(false);
+        timeSinceShooting = 0.0f;
     }
 
     public void OnSecondChanceButton()

@@ -15,9 +15,8 @@ public static class Utility
     // decide a float between start and end
     public static float RandomFloat(float start, float end)
     {
-        // Maps to [start, end] only when start is 0 or negative; for example, (-2.3, 2.3) gives
-        // value*4.6 - 2.3.
-        return UnityEngine.Random.value * (end + Mathf.Abs(start)) - Mathf.Abs(start);
+        // Maps to [start, end]; for example, (-2.3, 2.3) gives value*4.6 - 2.3.
+        return UnityEngine.Random.value * (end - start) + start;
     }
 
     // decide an int between start and end
