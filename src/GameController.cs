@@ -467,7 +467,7 @@ public class GameController : MonoBehaviour
             } while (tries < 20 && i != 0 && !IsValidObjectPosition(newPositions, newObstaclePosition, space));
 
             // create if put valid position
-            if(i == 0 || IsValidObjectPosition(newPositions, newObstaclePosition, space))
+            if(tries < 20 || IsValidObjectPosition(newPositions, newObstaclePosition, space))
             {
                 // instantiate
                 GameObject newObject;
