@@ -145,15 +145,15 @@ public class Obstacle : MonoBehaviour {
         Color currentColor = spriteRenderer.color;
 
         // update r
-        float step = 1.0f;
+        float r = 1.0f;
         // Red and blue cycle in blocks of 8 hits and green in blocks of 5, alternating direction;
         // for example, hits 10 gives red 0.05*2 in the rising phase.
         rColorStep = (hits / 8) % 2 == 1;
         int v = hits % 8;
         if (rColorStep)
-            step = 0.0f + (COLOR_STEP * v);
+            r = 0.0f + (COLOR_STEP * v);
         else
-            step = 0.9f - (COLOR_STEP * v);
+            r = 0.9f - (COLOR_STEP * v);
 
         // update g
         float g = 1.0f;
@@ -172,7 +172,7 @@ public class Obstacle : MonoBehaviour {
             b = 0.1f + (COLOR_STEP * v);
         else
             b = 0.9f - (COLOR_STEP * v);
-        Color newColor = new Color(step, g, b);
+        Color newColor = new Color(r, g, b);
 
         // replace to renderer
         spriteRenderer.color = newColor;
