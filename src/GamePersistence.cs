@@ -78,13 +78,10 @@ public static class GamePersistence {
             {
                 //Write formatted file
                 byte[] encoded;
-                int length;
                 using (StringWriter writer = new StringWriter())
                 {
                     xmlSerializer.Serialize(writer, gameData);
                     encoded = System.Text.Encoding.UTF8.GetBytes(writer.ToString());
-                    // length is assigned but not used in the write.
-                    length = writer.ToString().Length;
                 }
 
                 string encrypted = Convert.ToBase64String(encoded);

@@ -142,8 +142,6 @@ public class Obstacle : MonoBehaviour {
 
     void UpdateColor()
     {
-        Color currentColor = spriteRenderer.color;
-
         // update r
         float r = 1.0f;
         // Red and blue cycle in blocks of 8 hits and green in blocks of 5, alternating direction;
