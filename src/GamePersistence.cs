@@ -20,7 +20,7 @@ public static class GamePersistence {
     }
 
     //Default game data
-    public static GamePersistence.GameData gameData;  //Will be initialized when loaded.
+    public static GameData gameData;  //Will be initialized when loaded.
     /// <summary>
     /// Appended to persistentDataPath, which has no trailing separator, so it starts with one.
     /// </summary>
@@ -50,7 +50,7 @@ public static class GamePersistence {
 
                 using (TextReader reader = new StringReader(System.Text.Encoding.UTF8.GetString(decoded)))
                 {
-                    GamePersistence.gameData = xmlSerializer.Deserialize(reader) as GameData;
+                    gameData = xmlSerializer.Deserialize(reader) as GameData;
                 }
             }
         }
