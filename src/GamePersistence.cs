@@ -84,9 +84,9 @@ public static class GamePersistence {
                     encoded = System.Text.Encoding.UTF8.GetBytes(writer.ToString());
                 }
 
-                string encrypted = Convert.ToBase64String(encoded);
+                string base64 = Convert.ToBase64String(encoded);
                 // Base64 text is ASCII, so the char count equals the UTF-8 byte count.
-                fileStream.Write(System.Text.Encoding.UTF8.GetBytes(encrypted), 0, encrypted.Length);
+                fileStream.Write(System.Text.Encoding.UTF8.GetBytes(base64), 0, base64.Length);
             }
         }
         catch (Exception)
