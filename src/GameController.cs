@@ -87,7 +87,7 @@ public class GameController : MonoBehaviour
     {
         // create array for foes
         obstacles = new ArrayList();
-        // create array for its
+        // create array for players
         players = new ArrayList();
 
         // set variables
@@ -440,7 +440,7 @@ public class GameController : MonoBehaviour
         else        
             n -= 18;
 
-        // get space requested for its
+        // get space requested for foes
         Vector3[] newPositions = new Vector3[n];
 
         Vector3 newObstaclePosition = new Vector3(-0.0f, -0.0f);
@@ -621,7 +621,7 @@ public class GameController : MonoBehaviour
 
     void OnRewardedVideoFinished()
     {
-        // remove faoul, destroy obj
+        // remove foes, destroy obj
         for (int i = 0; i < obstacles.Count; ++i) // check if its hit, or lost
         {
             var currentObject = obstacles[i] as GameObject;

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Player which can or not bounce, and be able to destroy obstacles on hit
 /// </summary>
 public class Player : MonoBehaviour {
-    // attrbiutes
+    // attributes
     private static readonly float SHOOTING_FORCE = 550.0f;
     /// <summary>
     /// Negative, so a force built from the angle toward the other body pushes away from it.
@@ -40,7 +40,7 @@ public class Player : MonoBehaviour {
         }
     }
 
-    // Up date is called once per frame
+    // Update is called once per frame
     void Update () { }
 
     // misc
