@@ -443,7 +443,7 @@ public class GameController : MonoBehaviour
         // get space requested for foes
         Vector3[] newPositions = new Vector3[n];
 
-        Vector3 newObstaclePosition = new Vector3(-0.0f, -0.0f);
+        Vector3 newObstaclePosition = new Vector3(0.0f, 0.0f);
         Vector3 space = ball.GetComponent<Renderer>().bounds.size;
 
         for (int i = 0; i < n; ++i)
