@@ -12,7 +12,7 @@ public class Obstacle : MonoBehaviour {
 
     private static readonly float COLOR_STEP = 0.05f;
 
-    // triangle-square
+    // ball-square
     private int hits;
     private int type;
 
